@@ -1,0 +1,7 @@
+namespace VallaVan.Delegates
+{
+    /// <summary>
+    /// Callback that receives the destination path of a progress step.
+    /// </summary>
+    public delegate void ProgressDelegate(string desinationPath);
+}
