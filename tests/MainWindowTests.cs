@@ -18,13 +18,20 @@ namespace VallaVan.Tests
                                TestWizard.Find<Button>(window, "nextButton").Text);
         }
 
+        private static WizardDialog TwoPageWizard(out BasePage one, out BasePage two)
+        {
+            var wd = TestWizard.Create();
+            one = new BasePage(wd, "one", WindowButtons.NextCancel);
+            two = new BasePage(wd, "two", WindowButtons.BackNextCancel);
+            TestWizard.Link(wd, one, two);
+            return wd;
+        }
+
         [Fact]
         public void NextAndBackMoveThroughPagesAndFinishReturnsOk()
         {
-            var wd = TestWizard.Create();
-            BasePage one = new BasePage(wd, "one", WindowButtons.NextCancel),
-                     two = new BasePage(wd, "two", WindowButtons.BackNextCancel);
-            TestWizard.Link(wd, one, two);
+            BasePage one, two;
+            var wd = TwoPageWizard(out one, out two);
             var seen = new List<string>();
 
             DialogResult result = TestWizard.Run(wd.ShowWizard,
@@ -42,10 +49,8 @@ namespace VallaVan.Tests
         [Fact]
         public void CancelAnsweredYesRunsWorkCancelAndReturnsCancel()
         {
-            var wd = TestWizard.Create();
-            BasePage one = new BasePage(wd, "one", WindowButtons.NextCancel),
-                     two = new BasePage(wd, "two", WindowButtons.BackNextCancel);
-            TestWizard.Link(wd, one, two);
+            BasePage one, two;
+            var wd = TwoPageWizard(out one, out two);
             int cancelled = 0;
             string afterNo = null;
             one.GoCancel += delegate { cancelled++; };
