@@ -42,11 +42,12 @@ namespace VallaVan.Tests
         }
 
         /// <summary>
-        /// Next from the browse page; a message box that it shows is closed, so the test fails and does not hang
+        /// Next from the browse page; the steps answer a message box that it shows, and one left open is closed,
+        /// so the test fails and does not hang
         /// </summary>
-        private void NextFromBrowsePage()
+        private void NextFromBrowsePage(params Action<Form>[] steps)
         {
-            TestWizard.Run(() => { wd.RunNext(); return 0; });
+            TestWizard.Run(() => { wd.RunNext(); return 0; }, steps);
         }
 
         [Fact]
@@ -64,8 +65,7 @@ namespace VallaVan.Tests
         public void BrowsePageNextWithEmptyPathShowsMessageAndStays()
         {
             string caption = null;
-            TestWizard.Run(() => { wd.RunNext(); return 0; },
-                box => { caption = box.Text; TestWizard.Answer(box, DialogResult.OK); });
+            NextFromBrowsePage(box => { caption = box.Text; TestWizard.Answer(box, DialogResult.OK); });
             Assert.Equal("Test wizard", caption);
             Assert.Same(browse, wd.ActualPage);
             Assert.Null(browse.DirectoryPath);
