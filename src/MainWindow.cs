@@ -85,7 +85,7 @@ namespace VallaVan
         #region Overriden Methods
 
         /// <summary>
-        /// Stop following the Wizard, so it can be shown again in a new window
+        /// Stop following the Wizard and give back its page, so it can be shown again in a new window
         /// </summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
@@ -106,6 +106,8 @@ namespace VallaVan
             wd.ShowIconChange -= wd_ShowIconChange;
             wd.ShowInTaskBarChange -= wd_ShowInTaskBarChange;
             wd.StartPositionChange -= wd_StartPositionChange;
+            // The pages belong to the Wizard, so they are taken out before the window is disposed.
+            pagePanel.Controls.Clear();
 
             base.OnFormClosed(e);
         }

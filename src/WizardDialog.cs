@@ -517,9 +517,9 @@ namespace VallaVan
         public WizardDialog(string initXmlFilePath, string language)
         {
             id = Guid.NewGuid();
-            // The file stream stays open for the wizard's lifetime because ReadFromXml re-reads it
-            // from the start on each lookup.
-            initXmlStream = File.OpenRead(initXmlFilePath);
+            // The file is read into memory and closed; ReadFromXml re-reads the stream from the
+            // start on each lookup.
+            initXmlStream = new MemoryStream(File.ReadAllBytes(initXmlFilePath));
             
             ReadBasicSettings(initXmlStream, language);
         }
@@ -797,7 +797,11 @@ namespace VallaVan
 
             // ShowDialog blocks until the window closes, so AfterShow fires only after the user
             // has finished.
-            var dialogResult = new MainWindow(this).ShowDialog();
+            DialogResult dialogResult;
+            using (var window = new MainWindow(this))
+            {
+                dialogResult = window.ShowDialog();
+            }
 
             InvokeEvent(AfterShow);
 
@@ -813,7 +817,11 @@ namespace VallaVan
         {
             InvokeEvent(BeforeShow);
 
-            var dialogResult = new MainWindow(this).ShowDialog(owner);
+            DialogResult dialogResult;
+            using (var window = new MainWindow(this))
+            {
+                dialogResult = window.ShowDialog(owner);
+            }
 
             InvokeEvent(AfterShow);
 

@@ -102,19 +102,38 @@ namespace VallaVan.Tests
         }
 
         [Fact]
-        public void BackFromRunningProgressPageRunsCancelJobOnSameFolder()
+        public void ShownProgressPageMovesOnInTheWindowThread()
+        {
+            ChooseNewFolder();
+            Thread shownIn = null;
+            done.AfterShow += delegate { shownIn = Thread.CurrentThread; };
+            progress.ProgDeleg = path => { progress.IsSuccess = true; progress.IsFinished = true; };
+
+            TestWizard.Run(wd.ShowWizard, w => TestWizard.Press(w, "nextButton"), w => { });
+            Assert.Same(done, wd.ActualPage);
+            Assert.Same(Thread.CurrentThread, shownIn);
+        }
+
+        [Fact]
+        public void BackFromRunningProgressPageRunsCancelJobOnSameFolderAfterJobEnded()
         {
             string folder = ChooseNewFolder(), cancelPath = null;
+            bool jobEnded = false, jobEndedBeforeCancel = false;
             var started = new ManualResetEvent(false);
             var cancelled = new ManualResetEvent(false);
-            progress.ProgDeleg = path => { started.Set(); Thread.Sleep(5000); };
-            progress.ProgDelegCancel = path => { cancelPath = path; cancelled.Set(); };
+            progress.ProgDeleg = path =>
+            {
+                try { started.Set(); Thread.Sleep(5000); }
+                finally { Thread.Sleep(200); jobEnded = true; }
+            };
+            progress.ProgDelegCancel = path => { cancelPath = path; jobEndedBeforeCancel = jobEnded; cancelled.Set(); };
 
             NextFromBrowsePage();
             Assert.True(started.WaitOne(5000));
             wd.RunBack();
             Assert.True(cancelled.WaitOne(5000));
             Assert.Equal(folder, cancelPath);
+            Assert.True(jobEndedBeforeCancel);
             Assert.Same(browse, wd.ActualPage);
         }
     }

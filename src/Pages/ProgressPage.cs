@@ -44,9 +44,9 @@ namespace VallaVan.Pages
                 // job may set them in either order.
                 if (isFinished && isSuccess && autoJumpNext)
                 {
-                    // Called from the job thread if the worker sets this there; RunNext runs on
-                    // that thread.
-                    Wd.RunNext();
+                    // Called from the job thread if the worker sets this there; RunNext is
+                    // marshalled to the window's thread.
+                    if (InvokeRequired) Invoke(new MethodInvoker(Wd.RunNext)); else Wd.RunNext();
                 }
             }
         }
@@ -65,7 +65,7 @@ namespace VallaVan.Pages
                 isSuccess = value;
                 if (isFinished && isSuccess && autoJumpNext)
                 {
-                    Wd.RunNext();
+                    if (InvokeRequired) Invoke(new MethodInvoker(Wd.RunNext)); else Wd.RunNext();
                 }
             }
         }
@@ -195,6 +195,7 @@ namespace VallaVan.Pages
             base.WorkAfterShow();
 
             percentageLabel.Text = "0%";
+            progressBar.Value = progressBar.Minimum;
             informationListBox.Items.Clear();
 
             // Fields are reset directly so the auto-jump setters do not fire during reset.
@@ -245,11 +246,12 @@ namespace VallaVan.Pages
 
         private bool CancelOperation()
         {
-            // Abort stops the running job before the cancel delegate is started on the same
-            // folder.
+            // Abort stops the running job, and Join waits for its end, before the cancel delegate
+            // is started on the same folder.
             if (progressOperation != null && progressOperation.IsAlive)
             {
                 progressOperation.Abort();
+                progressOperation.Join();
             }
 
             // The indexer is used without a Contains check, unlike WorkAfterShow.
@@ -302,8 +304,9 @@ namespace VallaVan.Pages
             }
             else
             {
-                // Values at or below Minimum leave the bar unchanged; values at or above Maximum
-                // pin it full, so out-of-range numbers never throw.
+                // Values at or below Minimum empty the bar; values at or above Maximum pin it
+                // full, so out-of-range numbers never throw.
+                if (value <= progressBar.Minimum) progressBar.Value = progressBar.Minimum;
                 if (value > progressBar.Minimum && value < progressBar.Maximum) progressBar.Value = value;
                 if (value >= progressBar.Maximum)
                 {
