@@ -214,14 +214,14 @@ namespace VallaVan.Pages
                 return (false);
             }
 
-            BasePage progressBasePage = Wd.PagesList[browsePageId];
+            BasePage browsePage = Wd.PagesList[browsePageId];
 
-            if (!(progressBasePage is IDirBrowse))
+            if (!(browsePage is IDirBrowse))
             {
                 return (false);
             }
 
-            var progressPath = ((IDirBrowse) progressBasePage).DirectoryPath;
+            var progressPath = ((IDirBrowse) browsePage).DirectoryPath;
             progressOperation = new Thread(Worker);
             // The job runs on a new thread with the chosen folder as its argument; progress comes
             // back through the thread-marshalled setters.
@@ -255,13 +255,13 @@ namespace VallaVan.Pages
             }
 
             // The indexer is used without a Contains check, unlike WorkAfterShow.
-            BasePage progressBasePage = Wd.PagesList[browsePageId];
-            if (!(progressBasePage is IDirBrowse))
+            BasePage browsePage = Wd.PagesList[browsePageId];
+            if (!(browsePage is IDirBrowse))
             {
                 return (false);
             }
 
-            var progressPath = ((IDirBrowse) progressBasePage).DirectoryPath;
+            var progressPath = ((IDirBrowse) browsePage).DirectoryPath;
             progressOperation = new Thread(CancelWorker);
             progressOperation.Start(progressPath);
 
