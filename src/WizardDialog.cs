@@ -913,18 +913,18 @@ namespace VallaVan
         /// Safely set text for Control
         /// </summary>
         /// <param name="text">Text for control</param>
-        /// <param name="cnt">Control where the text should be set</param>
-        public static void SetControlText(string text, Control cnt)
+        /// <param name="control">Control where the text should be set</param>
+        public static void SetControlText(string text, Control control)
         {
-            if (cnt.InvokeRequired)
+            if (control.InvokeRequired)
             {
                 // Calls back into this method on the control's thread, where InvokeRequired is
                 // false and the text is set directly.
-                cnt.Invoke(new Delegates.ControlTextDlg(SetControlText), text, cnt);
+                control.Invoke(new Delegates.ControlTextDlg(SetControlText), text, control);
             }
             else
             {
-                cnt.Text = text;
+                control.Text = text;
             }
         }
 

@@ -6,5 +6,5 @@ namespace VallaVan.Delegates
     /// Matches SetControlText so it can be marshalled with Control.Invoke to the control's own UI
     /// thread.
     /// </summary>
-    public delegate void ControlTextDlg(string text, Control cnt);
+    public delegate void ControlTextDlg(string text, Control control);
 }
