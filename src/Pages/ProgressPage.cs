@@ -235,13 +235,9 @@ namespace VallaVan.Pages
             isSuccess = false;
             isFinished = false;
 
-            var retVal = base.WorkCancel();
-
             // Short-circuits, so the job is not cancelled when a GoCancel handler makes WorkCancel
             // return false.
-            retVal = retVal && CancelOperation();
-
-            return (retVal);
+            return base.WorkCancel() && CancelOperation();
         }
 
         private bool CancelOperation()
