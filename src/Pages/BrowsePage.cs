@@ -195,7 +195,7 @@ namespace VallaVan.Pages
             PageInformation returnValue = base.RunBack();
             // Base may return null when there is no previous page, so the name and id are only
             // logged when a page came back.
-            if (returnValue != null) Console.WriteLine("< Back" + " name: " + returnValue.Name + " id: " + returnValue.Id);
+            if (returnValue != null) Console.WriteLine("< Back name: " + returnValue.Name + " id: " + returnValue.Id);
             return returnValue;
         }
         /// <summary>
@@ -208,7 +208,7 @@ namespace VallaVan.Pages
             if (IsValid())
             {
                 PageInformation returnValue = base.RunNext();
-                if (returnValue != null) Console.WriteLine("Next >" + " name: " + returnValue.Name + " id: " + returnValue.Id);
+                if (returnValue != null) Console.WriteLine("Next > name: " + returnValue.Name + " id: " + returnValue.Id);
                 return returnValue;
             }
             else

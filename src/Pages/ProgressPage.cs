@@ -171,7 +171,7 @@ namespace VallaVan.Pages
             PageInformation info = base.RunBack();
             if (info != null)
             {
-                System.Console.WriteLine("< Back name: " + info.Name + " id: " + info.Id);
+                Console.WriteLine("< Back name: " + info.Name + " id: " + info.Id);
             }
             return info;
         }
@@ -183,7 +183,7 @@ namespace VallaVan.Pages
                 PageInformation info = base.RunNext();
                 if (info != null)
                 {
-                    System.Console.WriteLine("Next > name: " + info.Name + " id: " + info.Id);
+                    Console.WriteLine("Next > name: " + info.Name + " id: " + info.Id);
                 }
                 return info;
             }
